@@ -2051,7 +2051,6 @@ namespace Scatto
 			if(page=="class")set="10111";
 			if(page=="options")set="11101";
 			fMenu.Enabled=false;
-			exit.Enabled=false;
 			help.Enabled=false;
 			fMenuItems.ActiveItems=set;
 			fMenuItems.Enabled=true;
@@ -2083,6 +2082,8 @@ namespace Scatto
 			fMenuItems.Enabled=false;
 			fMenuItems.Visible=false;
 			fMenuItems.Refresh();
+			// Hiding the menu may paint the demo page, which switches the timer on again.
+			BallsMoving.Enabled = false;
 			if(page=="options")
 			{
 				setupcontrols(false);

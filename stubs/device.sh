@@ -23,4 +23,6 @@ if [ ! -e /tmp/.X11-unix/X${DEVICE#:} ]; then
 	rm $ready
 fi
 cd src/bin/Debug/net48
-DISPLAY=$DEVICE mono Scatto.exe
+# MONO_XSYNC hands each drawing to the X server at once, as the device's screen shows it: the
+# splash is drawn just before the UI thread sleeps for a second.
+DISPLAY=$DEVICE MONO_XSYNC=1 mono Scatto.exe
