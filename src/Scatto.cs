@@ -2145,6 +2145,9 @@ namespace Scatto
 		{
 			player2rotate.Text = Player2Color.ToString();
 			player1rotate.Text = Player1Color.ToString();
+			// Both lists show the current levels, so that setokbutton finds no change on a human side.
+			player1level.First=Player1Level;
+			player2level.First = Player2Level;
 			if(Player1=="H")
 			{
 				player1cpu.Check=false;
@@ -2154,7 +2157,6 @@ namespace Scatto
 			{
 				player1cpu.Check=true;
 				player1human.Check=false;
-				player1level.First=Player1Level;
 			}
 			if(Player2=="H")
 			{
@@ -2165,7 +2167,6 @@ namespace Scatto
 			{
 				player2cpu.Check=true;
 				player2human.Check=false;
-                player2level.First = Player2Level;
 			}
 			if(soundon)
 				soundonoff.Check=true;

@@ -99,8 +99,9 @@ namespace Scatto
 					Height = 22;
 				} else {
 					showlist = true;
-					// Reopening the list scrolls it back to the selected item.
-					first2 = first;
+					// Reopening the list scrolls it back to the selected item, as far as the rows
+					// stay filled.
+					first2 = Math.Max (0, Math.Min (first, items.Count - list));
 					Height = 102;
 				}
 				Invalidate ();
@@ -148,6 +149,32 @@ namespace Scatto
 				             GraphicsUnit.Pixel);
 			}
 			base.OnMouseDown (e);
+		}
+
+		/// <summary>
+		/// Closed, the header shows the selected item over the picture's top 22 rows; open, the
+		/// picture's box follows with up to list rows of height px from first2, the selected one
+		/// framed.
+		/// </summary>
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			e.Graphics.DrawImage (Scatto.boardOff, 0, 0, 
+			                      new Rectangle (Left, Top, Width, Height), 
+			                      GraphicsUnit.Pixel);
+			e.Graphics.DrawImage (picture, new Rectangle (0, 0, Width, Height), 
+			                      0, 0, Width, Height, 
+			                      GraphicsUnit.Pixel, 
+			                      Scatto.imageAttributes);
+			e.Graphics.DrawString ((string)items[first], Font, new SolidBrush (ForeColor), 4, 4);
+			if (Height > 22) {
+				for (int i = 0; i < list && first2 + i < items.Count; i++) {
+					if (first2 + i == first) {
+						e.Graphics.DrawRectangle (new Pen (ForeColor), 2, 22 + 4 + i * height, Width - 22 - 1 - 2, height);
+					}
+					e.Graphics.DrawString ((string)items[first2 + i], Font, new SolidBrush (ForeColor), 4, 22 + 4 + i * height);
+				}
+			}
+			base.OnPaint (e);
 		}
 
 		protected override void OnPaintBackground(PaintEventArgs e)

@@ -7,7 +7,7 @@ set -e
 cd "$(dirname "$0")/.."
 SCREEN=${SCREEN:-240x320}
 DEVICE=${DEVICE:-:7}
-dotnet build src/Scatto.csproj -nologo -v q
+dotnet build src/Scatto.csproj -nologo -v q -clp:ErrorsOnly
 if [ ! -e /tmp/.X11-unix/X${DEVICE#:} ]; then
 	if [ -n "$DISPLAY" ] && command -v Xephyr >/dev/null; then
 		Xephyr $DEVICE -screen $SCREEN &
