@@ -13,7 +13,14 @@ namespace Scatto.Tests
 	class Form
 	{
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+		// Kept alive for the whole run: libgdiplus is not safe to finalize under a running form.
+		static readonly System.Collections.ArrayList forms = new System.Collections.ArrayList();
 		public readonly global::Scatto.Scatto It = new global::Scatto.Scatto();
+
+		public Form()
+		{
+			forms.Add(It);
+		}
 
 		public T Get<T>(string name)
 		{
