@@ -94,7 +94,8 @@ namespace Scatto
 			// activation des listes
 			if (new Rectangle (0, 0, Width, 22).Contains (e.X, e.Y)) {
 				downlist = true;
-				if (showlist) {
+				// The form closes a list by its Height alone.
+				if (Height > 22) {
 					showlist = false;
 					Height = 22;
 				} else {

@@ -80,6 +80,9 @@ namespace Scatto.Tests
 			Assert.False(ok.Enabled);
 			gcombobox level = form.Get<gcombobox>("player2level");
 			form.Tap(level, 10, 10);
+			form.Click("theme1_click");
+			Assert.Equal(22, level.Height);
+			form.Tap(level, 10, 10);
 			Assert.Equal(102, level.Height);
 			form.Tap(level, 10, 30);
 			Assert.Equal(22, level.Height);
