@@ -2323,6 +2323,8 @@ namespace Scatto
 			page="class";
 			status="go";
 			ballgo=false;
+			// A game leaves Go2 running, which would play the computer's move at once.
+			Go2.Enabled = false;
 			classcontrols(true);
 			this.Refresh();
 		}

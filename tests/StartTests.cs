@@ -147,8 +147,9 @@ namespace Scatto.Tests
 		}
 
 		[Fact]
-		public void StartingAGameFromTheDemoLeavesTheFirstMoveToThePlayer()
+		public void TheFirstMoveOfAGameAndOfAClassIsLeftToThePlayer()
 		{
+			System.IO.File.Delete("scatto.ini");
 			Form form = new Form();
 			form.It.Show();
 			Application.DoEvents();
@@ -161,6 +162,16 @@ namespace Scatto.Tests
 				Application.DoEvents();
 			}
 			Assert.Equal(1, form.Get<int>("Player"));
+			Assert.False(form.Get<bool>("ballgo"));
+			form.Call("mainpagecontrols", true);
+			form.Click("fmenu_click");
+			form.Get<gmenuitems>("fMenuItems").ItemId = 1;
+			form.Click("fmenuitems_click");
+			for (int i = 0; i < 10; i++)
+			{
+				System.Threading.Thread.Sleep(40);
+				Application.DoEvents();
+			}
 			Assert.False(form.Get<bool>("ballgo"));
 			form.It.Hide();
 		}
