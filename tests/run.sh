@@ -4,5 +4,6 @@
 set -e
 cd "$(dirname "$0")"
 dotnet build Scatto.Tests.csproj -nologo -v q -clp:ErrorsOnly
+packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 cd bin/Debug/net48
-xvfb-run -a -s "-screen 0 240x320x24" mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" Scatto.Tests.dll -noshadow "$@"
+xvfb-run -a -s "-screen 0 240x320x24" mono "${packages}xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" Scatto.Tests.dll -noshadow "$@"
