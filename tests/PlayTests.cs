@@ -27,6 +27,14 @@ namespace Scatto.Tests
 				status[i] = Array.IndexOf(pieces, i) >= 0 ? 1 : 0;
 		}
 
+		/// <summary>The animation's last tick, with only the given pieces left on the board.</summary>
+		static void EndOfMove(Form form, params int[] pieces)
+		{
+			Only(form, pieces);
+			form.Set("ballgo", true);
+			form.Call("DoBalls", form.It, EventArgs.Empty);
+		}
+
 		[Fact]
 		public void ATapShootsYourPieceAndPassesTheTurn()
 		{
@@ -136,23 +144,17 @@ namespace Scatto.Tests
 		public void AnEmptiedSideMovesTheRowsAndTheLastRowWinsTheMatch()
 		{
 			Form form = Game("match");
-			Only(form, 0);
-			form.Set("ballgo", true);
-			form.Call("DoBalls", form.It, EventArgs.Empty);
+			EndOfMove(form, 0);
 			Assert.Equal(1, form.Get<int>("player1line"));
 			Assert.Equal(12, Array.FindAll(form.Get<int[]>("BallsStatus"), s => s == 1).Length);
 			Assert.Equal(79, form.Get<double[]>("BallsTop")[0]);
-			Only(form, 6);
-			form.Set("ballgo", true);
-			form.Call("DoBalls", form.It, EventArgs.Empty);
+			EndOfMove(form, 6);
 			Assert.Equal(2, form.Get<int>("Player"));
 			Assert.Equal(6, form.Get<int>("player2line"));
 			Assert.Equal(1, form.Get<int>("player1line"));
 			form.Set("player1line", 6);
 			form.Set("player2line", 7);
-			Only(form, 0);
-			form.Set("ballgo", true);
-			form.Call("DoBalls", form.It, EventArgs.Empty);
+			EndOfMove(form, 0);
 			Assert.Equal("done", form.Get<string>("status"));
 			Assert.False(form.Get<bool>("fullscreen"));
 		}
@@ -161,9 +163,7 @@ namespace Scatto.Tests
 		public void ARandomSetScoresForTheSideLeftOnTheBoard()
 		{
 			Form form = Game("random");
-			Only(form, 6);
-			form.Set("ballgo", true);
-			form.Call("DoBalls", form.It, EventArgs.Empty);
+			EndOfMove(form, 6);
 			Assert.Equal(1, form.Get<int>("Player2Score"));
 			Assert.Equal(0, form.Get<int>("Player1Score"));
 			Assert.Equal(2, form.Get<int>("Player"));
