@@ -805,8 +805,10 @@ namespace Scatto
 			{
 				classcontrols(true);
 			}
-			// The demo page is not restored from the backup.
+			// The demo page is not restored from the backup. A move under way is taken back with it,
+			// and the side to move plays again; a running search still hands on its move.
 			if(page!="balls")restoreballs();
+			if(!thread)ballgo=false;
 			this.Refresh();
 		}
 
@@ -1378,6 +1380,9 @@ namespace Scatto
 					{
 							drawit.DrawImage(ballsimage, new Rectangle((int)BallsLeft[i], ScreenHeight-(int)BallsTop[i], piece, piece),BallsColor[i]*piece, 0, piece, piece, GraphicsUnit.Pixel, imageAttributes);
 					}
+					// A move that the menu stopped goes on once its page is back, but not while the
+					// search thread moves the pieces for its own trials.
+					if(ballgo && !thread && BallsStatus[i]==1 && BallsSpeed[i]>0) DoSteps();
 				}
 				showit.DrawImage(boardOff, 0, 0);
 			}
@@ -2082,7 +2087,8 @@ namespace Scatto
 			fMenuItems.Enabled=false;
 			fMenuItems.Visible=false;
 			fMenuItems.Refresh();
-			// Hiding the menu may paint the demo page, which switches the timer on again.
+			// Hiding the menu paints the page being left, and the demo or a stopped move switches the
+			// timer on again.
 			BallsMoving.Enabled = false;
 			if(page=="options")
 			{

@@ -50,6 +50,38 @@ namespace Scatto.Tests
 		}
 
 		[Fact]
+		public void AMoveStoppedByTheMenuGoesOnAfterTheRules()
+		{
+			Form form = Game("match");
+			form.It.Show();
+			form.Tap(null, 100, 318);
+			form.Call("DoBalls", form.It, EventArgs.Empty);
+			form.Get<gmenuitems>("fMenuItems").ItemId = 2;
+			form.Click("fmenuitems_click");
+			Assert.False(form.Get<System.Windows.Forms.Timer>("BallsMoving").Enabled);
+			form.Click("ok_rules_click");
+			for (DateTime end = DateTime.Now.AddSeconds(10); form.Get<int>("Player") == 1 && DateTime.Now < end; )
+				Application.DoEvents();
+			form.It.Hide();
+			Assert.Equal(2, form.Get<int>("Player"));
+		}
+
+		[Fact]
+		public void AMoveStoppedByTheMenuIsTakenBackByTheOptionsOk()
+		{
+			Form form = Game("match");
+			double top2 = form.Get<double[]>("BallsTop")[2];
+			form.Tap(null, 100, 318);
+			form.Call("DoBalls", form.It, EventArgs.Empty);
+			form.Get<gmenuitems>("fMenuItems").ItemId = 3;
+			form.Click("fmenuitems_click");
+			form.Click("ok_click");
+			Assert.Equal(top2, form.Get<double[]>("BallsTop")[2]);
+			form.Tap(null, 100, 318);
+			Assert.Equal(10, form.Get<double[]>("BallsSpeed")[2]);
+		}
+
+		[Fact]
 		public void ATapThatShootsNothingShowsAndHidesTheBars()
 		{
 			Form form = Game("random");
