@@ -1380,9 +1380,9 @@ namespace Scatto
 					{
 							drawit.DrawImage(ballsimage, new Rectangle((int)BallsLeft[i], ScreenHeight-(int)BallsTop[i], piece, piece),BallsColor[i]*piece, 0, piece, piece, GraphicsUnit.Pixel, imageAttributes);
 					}
-					// A move that the menu stopped goes on once its page is back, but not while the
-					// search thread moves the pieces for its own trials.
-					if(ballgo && !thread && BallsStatus[i]==1 && BallsSpeed[i]>0) DoSteps();
+					// A move that the menu stopped goes on once its page is back (once, not per moving
+					// piece), but not while the search thread moves the pieces for its own trials.
+					if(ballgo && !thread && !BallsMoving.Enabled && BallsStatus[i]==1 && BallsSpeed[i]>0) DoSteps();
 				}
 				showit.DrawImage(boardOff, 0, 0);
 			}
