@@ -1073,28 +1073,32 @@ namespace Scatto
 			Bitmap image = new Bitmap(180, 180);
 			Graphics imagegraph = Graphics.FromImage(image);
 			imagegraph.DrawImage(helpboximage, 0, 0);
+			SolidBrush brush = new SolidBrush(textcolor);
 			string text = "";
 			if(page=="class")
 			{
 				text = "Improve your game skills by\ntaking a Master class. You\nmay practice with the same\npieces position or generate\nnew position any time. Try to\nrepeat the computer move\nor even make a better one.\nUse icons on the bottom of\nthe screen to undo a move,\nforce computer to make a\nmove or generate the new\nposition.";
-				imagegraph.DrawString(text, new Font("Tahoma", 8F, FontStyle.Bold), new SolidBrush(textcolor), 7, 3);
+				imagegraph.DrawString(text, font, brush, 7, 3);
 			}
 			else if(page=="game" || page=="" || page=="balls")
 			{
 				text = "Use the menu located in\nthe top right corner of the\nscreen to begin New game,\ntake a Master class, look\nat the Rules or change\nthe game settings.";
-				imagegraph.DrawString(text, new Font("Tahoma", 8F, FontStyle.Bold), new SolidBrush(textcolor), 15, 20);
+				imagegraph.DrawString(text, font, brush, 15, 20);
 			}
 			else if(page=="rules")
 			{
 				text = "Who reads rules?\n\n   Just play!";
-				imagegraph.DrawString(text, new Font("Tahoma", 8F, FontStyle.Bold), new SolidBrush(textcolor), 40, 40);
+				imagegraph.DrawString(text, font, brush, 40, 40);
 			}
 			else if(page=="options")
 			{
 				text = "Use controls to pick pieces\ncolor, select who is going to\nmake the first move - you or\nthe computer, choose the\ndifficulty level. Set the game\nmode and a color theme you\nlike better. Sounds could be\nturned on/off.";
-				imagegraph.DrawString(text, new Font("Tahoma", 8F, FontStyle.Bold), new SolidBrush(textcolor), 9, 15);
+				imagegraph.DrawString(text, font, brush, 9, 15);
 			}
 			imagegraph.Dispose();
+			brush.Dispose();
+			// The card shown before is replaced and released.
+			if(helpbox.Image!=null)helpbox.Image.Dispose();
 			helpbox.Image = image;
 			helpbox.Visible = true;
 			helpbox.Enabled = true;
@@ -1351,7 +1355,9 @@ namespace Scatto
 			{
 					drawit.DrawImage(boardempty, 0, 0, new Rectangle (0, 0, ScreenWidth, ScreenHeight), GraphicsUnit.Pixel);
 				string text="Objective of the game is to knock the\nopponent's pieces off the board while\nkeeping at least one of your own pieces\non the board. To make a move just tap\nyour piece - hopefully it will collide\nwith your opponent's piece and push it\noff the board. Players alternate turns,\nmaking one move per turn. Winner of a\nround make the first move the next\nround.";
-				drawit.DrawString(text, font, new SolidBrush(textcolor), ScreenWidth/2 - 115, 40);
+				SolidBrush brush = new SolidBrush(textcolor);
+				drawit.DrawString(text, font, brush, ScreenWidth/2 - 115, 40);
+				brush.Dispose();
 				showit.DrawImage(boardOff, 0, 0);
 			}
 			if(page=="balls")
@@ -3099,11 +3105,14 @@ namespace Scatto
 			Graphics graph = Graphics.FromImage(messagetop);
 			graph.DrawImage(messageimage, 0, 0);
 			graph.DrawImage(ballsimage, new Rectangle(16, 11, piece, piece), Player1Color*piece, 0, piece, piece, GraphicsUnit.Pixel, imageAttributes);
-			graph.DrawString("'s move", new Font("Tahoma", 8F, FontStyle.Bold), new SolidBrush(textcolor), 56, 23);
+			SolidBrush brush = new SolidBrush(textcolor);
+			graph.DrawString("'s move", font, brush, 56, 23);
 			graph.Dispose();
+			brush.Dispose();
 			// Shows a 120×60 notice centred on the screen, holds the UI thread for 1.5 s, then
 			// repaints that area from boardOff.
 			showit.DrawImage(messagetop, ScreenWidth/2-60, ScreenHeight/2-30);
+			messagetop.Dispose();
 			Thread.Sleep(1500);
 			showit.DrawImage(boardOff, ScreenWidth/2-60, ScreenHeight/2-30, new Rectangle(ScreenWidth/2-60, ScreenHeight/2-30, 120, 60), GraphicsUnit.Pixel);
 		}
@@ -3120,9 +3129,12 @@ namespace Scatto
 			{
 				graph.DrawImage(ballsimage, new Rectangle(16, 11, piece, piece), Player2Color*piece, 0, piece, piece, GraphicsUnit.Pixel, imageAttributes);
 			}
-			graph.DrawString(" Won", new Font("Tahoma", 8F, FontStyle.Bold), new SolidBrush(textcolor), 56, 23);
+			SolidBrush brush = new SolidBrush(textcolor);
+			graph.DrawString(" Won", font, brush, 56, 23);
 			graph.Dispose();
+			brush.Dispose();
 			showit.DrawImage(messagetop, ScreenWidth/2-60, ScreenHeight/2-30);
+			messagetop.Dispose();
 			Thread.Sleep(1500);
 			showit.DrawImage(boardOff, ScreenWidth/2-60, ScreenHeight/2-30, new Rectangle(ScreenWidth/2-60, ScreenHeight/2-30, 120, 60), GraphicsUnit.Pixel);
 		}
@@ -3133,12 +3145,13 @@ namespace Scatto
 			graph.DrawImage(messageimage, 0, 0);
 			graph.DrawImage(ballsimage, new Rectangle(16, 11, piece, piece), Player1Color*piece, 0, piece, piece, GraphicsUnit.Pixel, imageAttributes);
 			graph.DrawImage(ballsimage, new Rectangle(66, 11, piece, piece), Player2Color*piece, 0, piece, piece, GraphicsUnit.Pixel, imageAttributes);
-			graph.DrawString(Player1Score.ToString(), new Font("Tahoma", 8F, FontStyle.Bold), new SolidBrush(Color.White), 28, 31);
-			graph.DrawString(Player2Score.ToString(), new Font("Tahoma", 8F, FontStyle.Bold), new SolidBrush(Color.White), 78, 31);
+			graph.DrawString(Player1Score.ToString(), font, Brushes.White, 28, 31);
+			graph.DrawString(Player2Score.ToString(), font, Brushes.White, 78, 31);
 			graph.Dispose();
 			// Unlike the other notices, this one leaves its image on screen; the callers refresh
 			// afterwards.
 			showit.DrawImage(messagetop, ScreenWidth/2-60, ScreenHeight/2-30);
+			messagetop.Dispose();
 			Thread.Sleep(1500);
 		}
 		

@@ -53,6 +53,8 @@ namespace Scatto
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			SizeF stringSize = e.Graphics.MeasureString (Text, Font);
+			SolidBrush active = new SolidBrush (coloractive);
+			SolidBrush inactive = new SolidBrush (colorinactive);
 
 			// draw the background of the button
 			if (drawbackground) {
@@ -79,7 +81,7 @@ namespace Scatto
 				if (showtext) {
 					// Pressed text is shifted one pixel right and down so it looks pushed in.
 					e.Graphics.DrawString (Text, Font,
-					                       new SolidBrush (coloractive), 
+					                       active, 
 					                       (ClientSize.Width - 2 - stringSize.Width) / 2 + 1, 
 					                       (ClientSize.Height - 2 - stringSize.Height) / 2 + 1);
 				}
@@ -100,15 +102,17 @@ namespace Scatto
 			// draw the active text of the button
 			if (showtext) {
 				if (Enabled) {
-					e.Graphics.DrawString (Text, Font, new SolidBrush (coloractive), 
+					e.Graphics.DrawString (Text, Font, active, 
 					                       (ClientSize.Width - 2 - stringSize.Width) / 2, 
 					                       (ClientSize.Height - 2 - stringSize.Height) / 2);
 				} else {
-					e.Graphics.DrawString (Text, Font, new SolidBrush (colorinactive), 
+					e.Graphics.DrawString (Text, Font, inactive, 
 					                       (ClientSize.Width - 2 - stringSize.Width) / 2, 
 					                       (ClientSize.Height - 2 - stringSize.Height) / 2);
 				}
 			}
+			active.Dispose ();
+			inactive.Dispose ();
 
 			base.OnPaint (e);
 		}

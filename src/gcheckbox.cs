@@ -52,6 +52,7 @@ namespace Scatto
 			e.Graphics.DrawImage (Scatto.boardOff, 0, 0, 
 			                      new Rectangle (Left, Top, Width, Height), 
 			                      GraphicsUnit.Pixel);
+			SolidBrush brush = new SolidBrush (ForeColor);
 
 			// draw the image of the marker of the checklist
 			if (align == "Left") {
@@ -71,7 +72,7 @@ namespace Scatto
 				}
 				
 				// this line print the text of the check button
-				e.Graphics.DrawString (Text, Font, new SolidBrush (ForeColor), 26, 3);
+				e.Graphics.DrawString (Text, Font, brush, 26, 3);
 			} else {
 				if (check) {
 					e.Graphics.DrawImage (picture, new Rectangle (Width - Height, 0, Height, Height), 
@@ -87,8 +88,9 @@ namespace Scatto
 								
 				// With the marker on the right, the text starts at x = 0, so long text can run
 				// under the marker.
-				e.Graphics.DrawString (Text, Font, new SolidBrush (ForeColor), 0, 3);
+				e.Graphics.DrawString (Text, Font, brush, 0, 3);
 			}
+			brush.Dispose ();
 
 			base.OnPaint (e);
 		}

@@ -148,6 +148,7 @@ namespace Scatto
 				g.DrawImage (picture, slider.Left, slider.Top, 
 				             new Rectangle (110, 102, 22, 22), 
 				             GraphicsUnit.Pixel);
+				g.Dispose ();
 			}
 			base.OnMouseDown (e);
 		}
@@ -166,15 +167,19 @@ namespace Scatto
 			                      0, 0, Width, Height, 
 			                      GraphicsUnit.Pixel, 
 			                      Scatto.imageAttributes);
-			e.Graphics.DrawString ((string)items[first], Font, new SolidBrush (ForeColor), 4, 4);
+			SolidBrush brush = new SolidBrush (ForeColor);
+			Pen pen = new Pen (ForeColor);
+			e.Graphics.DrawString ((string)items[first], Font, brush, 4, 4);
 			if (Height > 22) {
 				for (int i = 0; i < list && first2 + i < items.Count; i++) {
 					if (first2 + i == first) {
-						e.Graphics.DrawRectangle (new Pen (ForeColor), 2, 22 + 4 + i * height, Width - 22 - 1 - 2, height);
+						e.Graphics.DrawRectangle (pen, 2, 22 + 4 + i * height, Width - 22 - 1 - 2, height);
 					}
-					e.Graphics.DrawString ((string)items[first2 + i], Font, new SolidBrush (ForeColor), 4, 22 + 4 + i * height);
+					e.Graphics.DrawString ((string)items[first2 + i], Font, brush, 4, 22 + 4 + i * height);
 				}
 			}
+			brush.Dispose ();
+			pen.Dispose ();
 			base.OnPaint (e);
 		}
 

@@ -28,10 +28,14 @@ namespace Scatto
 			// The text is measured on the screen Graphics but drawn on the bitmap. Text wider than
 			// the control gets a negative offset and is clipped on both sides.
 			SizeF stringSize = e.Graphics.MeasureString (label, Font);
+			SolidBrush brush = new SolidBrush (ForeColor);
 			bitmapgraphics.DrawString (	label, Font, 
-			                         new SolidBrush (ForeColor), 
+			                         brush, 
 			                         (ClientSize.Width - stringSize.Width) / 2, (ClientSize.Height - stringSize.Height) / 2);
 			e.Graphics.DrawImage (im, 0, 0);
+			brush.Dispose ();
+			bitmapgraphics.Dispose ();
+			im.Dispose ();
 
 			base.OnPaint(e);
 		}

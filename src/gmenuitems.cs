@@ -93,6 +93,8 @@ namespace Scatto
 				
 				e.Graphics.DrawImage (im, 0, 0, new Rectangle (0, 0, Width, Height), 
 				                      GraphicsUnit.Pixel);
+				g.Dispose ();
+				im.Dispose ();
 			}
 
 			base.OnPaint (e);

@@ -46,6 +46,7 @@ namespace Scatto
 		{
 			e.Graphics.DrawImage (Scatto.boardOff, 0, 0, 
 			                      new Rectangle (Left, Top, Width, Height), GraphicsUnit.Pixel);
+			SolidBrush brush = new SolidBrush (ForeColor);
 
 			// Only the exact string "Left" puts the marker on the left. Any other value puts it on
 			// the right.
@@ -55,15 +56,16 @@ namespace Scatto
 				} else {
 					e.Graphics.DrawImage (picture, new Rectangle (0, 0, Height, Height), 0, 0, Height, Height, GraphicsUnit.Pixel, Scatto.imageAttributes);
 				}
-				e.Graphics.DrawString (Text, Font, new SolidBrush (ForeColor), 26, 3);
+				e.Graphics.DrawString (Text, Font, brush, 26, 3);
 			} else {
 				if (check) {
 					e.Graphics.DrawImage (picture, new Rectangle (Width - Height, 0, Height, Height), Height, 0, Height, Height, GraphicsUnit.Pixel, Scatto.imageAttributes);
 				} else {
 					e.Graphics.DrawImage (picture, new Rectangle (Width - Height, 0, Height, Height), 0, 0, Height, Height, GraphicsUnit.Pixel, Scatto.imageAttributes);
 				}
-				e.Graphics.DrawString (Text, Font, new SolidBrush (ForeColor), 0, 3);
+				e.Graphics.DrawString (Text, Font, brush, 0, 3);
 			}
+			brush.Dispose ();
 
 			base.OnPaint (e);
 		}

@@ -119,7 +119,7 @@ namespace Scatto.Tests
 			form.Set("page", "rules");
 			form.Call("rulescontrols", true);
 			form.Click("help_click");
-			Bitmap rules = (Bitmap)helpbox.Image;
+			Color rules = ((Bitmap)helpbox.Image).GetPixel(50, 45);
 			Assert.True(helpbox.Enabled);
 			Assert.False(form.Get<gbutton>("ok_rules").Enabled);
 			form.Click("close_click");
@@ -128,7 +128,7 @@ namespace Scatto.Tests
 			form.Set("page", "options");
 			form.Click("help_click");
 			Assert.False(form.Get<gradiobox>("theme0").Enabled);
-			Assert.NotEqual(rules.GetPixel(50, 45), ((Bitmap)helpbox.Image).GetPixel(50, 45));
+			Assert.NotEqual(rules, ((Bitmap)helpbox.Image).GetPixel(50, 45));
 			form.Click("close_click");
 			Assert.True(form.Get<gradiobox>("theme0").Enabled);
 		}
