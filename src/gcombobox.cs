@@ -142,7 +142,7 @@ namespace Scatto
 
 			if (list < items.Count && slider.Contains (e.X, e.Y)) {
 				sliderpressed = true;
-				shift = e.X - slider.Left;
+				shift = e.Y - slider.Top;
 				Graphics g = CreateGraphics ();
 				// Drawn straight to the screen outside OnPaint, so the next repaint replaces it.
 				g.DrawImage (picture, slider.Left, slider.Top, 
