@@ -1632,7 +1632,9 @@ namespace Scatto
 					return;
 				}
 				// −1 means the search is still running; −2 means this result was already launched.
-				if(ballid==-1 || ballid == -2)
+				// The search thread restores the board after it posts its result, so the shot
+				// waits until it has ended.
+				if(ballid==-1 || ballid == -2 || thread)
 				{
 					return;
 				}
