@@ -777,19 +777,19 @@ namespace Scatto
 			{
 				gamemode = "random";
 			}
-			if(theme0.Check==true)
+			if(theme0.Check==true && themeid!=0)
 			{
 				themeid = 0;
 				LoadTheme();
 				loadcontrolspicture();
 			}
-			if(theme1.Check==true)
+			if(theme1.Check==true && themeid!=1)
 			{
 				themeid = 1;
 				LoadTheme();
 				loadcontrolspicture();
 			}
-			if(theme2.Check==true)
+			if(theme2.Check==true && themeid!=2)
 			{
 				themeid = 2;
 				LoadTheme();
