@@ -1751,8 +1751,8 @@ namespace Scatto
 		{
 			try
 			{
-				// thread stays true until one of the exit paths clears it; PickMoveMatch and Quit
-				// wait on it.
+				// thread stays true until one of the exit paths clears it; PickMoveMatch,
+				// PickMoveClass and Quit wait on it.
 				thread=true;
 				ArrayList list = new ArrayList(); // all available moves
 				int level=0; // level of the game, calculated - depth of CPU intelegence
