@@ -20,6 +20,9 @@ namespace Scatto.Tests
 		public Form()
 		{
 			forms.Add(It);
+			// The board's bitmap is static and the next form replaces it, while this form's timers
+			// still draw on it: freed, that bitmap corrupted the heap.
+			forms.Add(global::Scatto.Scatto.boardOff);
 		}
 
 		public T Get<T>(string name)
