@@ -2085,9 +2085,9 @@ namespace Scatto
 
 		void fmenuitems_click(object sender, EventArgs e)
 		{
-			int actives = fMenuItems.ItemId;
+			int itemid = fMenuItems.ItemId;
 			// −1 means a separator was hit.
-			if(actives == -1) // separators
+			if(itemid == -1) // separators
 				return;
 			// stop
 			BallsMoving.Enabled = false;
@@ -2112,8 +2112,7 @@ namespace Scatto
 			}
 			// The page being left; OK, Cancel and the rules OK return to it.
 			prepage=page;
-			int choice = actives;
-			switch (choice) 
+			switch (itemid) 
 			{ 
 				case 0:
 					fMenu.Enabled = true;
