@@ -2500,25 +2500,25 @@ namespace Scatto
 						// The settled position becomes the new backup, which the next search and
 						// any restore work from.
 						copyballs();
-						int ballswithback=0;
-						int ballswithoutback=0;
+						int player1balls=0;
+						int player2balls=0;
 						for(int i=0; i<ballstotal; i++)
 						{
 							if(BallsStatus[i]==1) 
 							{
 								if(BallsPlayer[i]==1)
-									ballswithback++;
+									player1balls++;
 								else
-									ballswithoutback++;
+									player2balls++;
 							}
 						}
-						if(ballswithback==0 || ballswithoutback==0)
+						if(player1balls==0 || player2balls==0)
 						{
 							if(gamemode=="match")
 							{
 								// Both sides emptied: the round is drawn, the rows stay where they
 								// are, the turn passes and the pieces are set out again.
-								if(ballswithback==0 && ballswithoutback==0) // who's next?
+								if(player1balls==0 && player2balls==0) // who's next?
 								{
 									if(Player==1) Player=2; else Player=1;
 									matchposition();
@@ -2526,7 +2526,7 @@ namespace Scatto
 									ballgo = false;
 									return;
 								}
-								else if(ballswithback==0) 
+								else if(player1balls==0) 
 								{
 									Player=2;
 									if(Player1=="H")
@@ -2604,7 +2604,7 @@ namespace Scatto
 									ballgo = false;
 									return;
 								}
-								else if(ballswithoutback==0)
+								else if(player2balls==0)
 								{
 									Player=1;
 									if(Player1=="H")
@@ -2685,7 +2685,7 @@ namespace Scatto
 							}
 							if(gamemode!="match")
 							{
-								if(ballswithback==0 && ballswithoutback==0) // who's next?
+								if(player1balls==0 && player2balls==0) // who's next?
 								{
 									if(Player==1) Player=2; else Player=1;
 									Score();
@@ -2694,14 +2694,14 @@ namespace Scatto
 									ballgo = false;
 									return;
 								}
-								else if(ballswithback==0) 
+								else if(player1balls==0) 
 								{
 									// Random sets: the round winner scores a point and moves
 									// first, then a fresh random layout follows.
 									Player2Score++;
 									Player=2;
 								}
-								else if(ballswithoutback==0)
+								else if(player2balls==0)
 								{
 									Player1Score++;
 									Player=1;
