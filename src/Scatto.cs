@@ -1955,17 +1955,17 @@ namespace Scatto
 				// bestdist 100 gives atan2(38, 100) ≈ 0.36 rad, and level 2 allows up to ≈ 0.18
 				// rad. This uses level rather than tlevel, so the opening cut above does not
 				// change the error.
-				double dist0Side = Math.Abs(Math.Atan2(piece, bestdist));
-				dist0Side = random.NextDouble()*dist0Side*(4-level)/4;
+				double aimerror = Math.Abs(Math.Atan2(piece, bestdist));
+				aimerror = random.NextDouble()*aimerror*(4-level)/4;
 				// NextDouble()*10 > 4 holds about 60% of the time, so the error leans to the
 				// positive side.
 				if(random.NextDouble()*10>4)
 				{
-					balliddirection = balliddirection + dist0Side;
+					balliddirection = balliddirection + aimerror;
 				}
 				else
 				{
-					balliddirection = balliddirection - dist0Side;
+					balliddirection = balliddirection - aimerror;
 				}
 				// Folds the final angle back once into the range −2π..2π.
 				if(balliddirection>Math.PI*2) balliddirection=balliddirection-Math.PI*2;
