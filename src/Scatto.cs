@@ -735,7 +735,7 @@ namespace Scatto
 			{
 				Player1Color = Convert.ToInt32(player1rotate.Text);
 				Player2Color = Convert.ToInt32(player2rotate.Text);
-				for(int i=0; i<12; i++)
+				for(int i=0; i<ballstotal; i++)
 				{
 					if(BallsPlayerCopy[i]==1)
 					BallsColorCopy[i]=Player1Color;
@@ -1314,7 +1314,7 @@ namespace Scatto
 		/// </summary>
 		void BouncingBalls()
 		{
-			for(int i=0; i<12;i++)
+			for(int i=0; i<ballstotal;i++)
 			{
 				BallsStatus[i]=0;
 			}
@@ -1793,7 +1793,7 @@ namespace Scatto
 							temp++;
 						}
 					}
-					if(temp>=12)
+					if(temp>=ballstotal)
 					{
 						tlevel=1;
 						maxdepth=1;
