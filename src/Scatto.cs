@@ -1785,15 +1785,15 @@ namespace Scatto
 				// level.
 				if(page=="game" && gamemode=="match" && tlevel>1)
 				{
-					int temp=0;
+					int onboard=0;
 					for(int i=0; i<ballstotal; i++)
 					{
 						if(BallsStatusCopy[i]==1)
 						{
-							temp++;
+							onboard++;
 						}
 					}
-					if(temp>=ballstotal)
+					if(onboard>=ballstotal)
 					{
 						tlevel=1;
 						maxdepth=1;
