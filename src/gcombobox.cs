@@ -131,7 +131,7 @@ namespace Scatto
 				if (new Rectangle (2, 22 + 4, Width - 22 - 1 - 2, height * list - 4).Contains (e.X, e.Y)) {
 					// Row = (Y - 26) / height, added to the first visible row. For example, Y = 40
 					// with height 14 and first2 = 3 gives 3 + 1 = 4.
-					first = first2 + (int)((e.Y - 22 - 4) / height);
+					first = first2 + (e.Y - 22 - 4) / height;
 					first2 = first;
 					test = first;
 					showlist = false;
