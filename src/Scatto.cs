@@ -1487,10 +1487,10 @@ namespace Scatto
 		{
             // Single instance: if a window titled "Scatto" already exists, it is brought forward
             // and this process ends.
-            IntPtr iH = FindWindow(null, "Scatto");
-            if (iH != IntPtr.Zero)
+            IntPtr hWnd = FindWindow(null, "Scatto");
+            if (hWnd != IntPtr.Zero)
             {
-                SetForegroundWindow(iH);
+                SetForegroundWindow(hWnd);
                 return;
             }
 			Application.Run(new Scatto());
